@@ -14,6 +14,7 @@ public class DestroyOldGameState : MonoBehaviour {
 
 		// Create a fresh object holding a new GameState.
 		gameObj = new GameObject ();
+		gameObj.name = "GameState";
 		gameObj.AddComponent<GameState> ();
 	}
 }

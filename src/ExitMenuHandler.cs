@@ -35,6 +35,11 @@ public class ExitMenuHandler : MonoBehaviour
 	{
 		// Time scale is restored before loading, since it persists across scenes.
 		Time.timeScale = 1;
+		// Removing the persistent GameState keeps it from running on into the next level.
+		GameObject obj = GameObject.Find("GameState");
+		if (obj) {
+			Destroy(obj);
+		}
 		SceneManager.LoadScene ("MainMenu");	
 	}
 }

@@ -92,8 +92,8 @@ public class GameState : MonoBehaviour {
 
 	void Update () {
 		if (state == States.Loading) {
-			// Indexing assumes currentLevel is within the list.
-			if (SceneManager.GetActiveScene().name == levels [currentLevel] && SceneManager.GetActiveScene().isLoaded) {
+			// A scene outside the list (currentLevel == levels.Length) has no expected name to check.
+			if ((currentLevel == levels.Length || SceneManager.GetActiveScene().name == levels [currentLevel]) && SceneManager.GetActiveScene().isLoaded) {
 				StartFadeIn ();
 			}
 		} else if (state == States.FadeIn) {
