@@ -243,7 +243,6 @@ namespace UnityEngine {
 
 	[Flags]
 	public enum RigidbodyConstraints {
-		None = 0,
 		FreezePosition = 14,
 		FreezeRotationX = 16,
 		FreezeRotationY = 32,

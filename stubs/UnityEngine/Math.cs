@@ -94,7 +94,7 @@ namespace UnityEngine {
 	}
 
 	public static class Random {
-		internal static System.Random generator = new System.Random (0);
+		internal static System.Random generator = new System.Random ();
 		public static float value => (float)generator.NextDouble ();
 	}
 }
