@@ -122,8 +122,9 @@ namespace UnityEngine {
 			}
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)> ();
 			foreach (Rigidbody body in bodies) {
-				foreach (Collider mine in colliders.Where (c => Within (c.transform, body.transform))) {
-					foreach (Collider other in colliders.Where (c => !Within (c.transform, body.transform))) {
+				ILookup<bool, Collider> under = colliders.ToLookup (c => Within (c.transform, body.transform));
+				foreach (Collider mine in under [true]) {
+					foreach (Collider other in under [false]) {
 						float gap = (mine.transform.position - other.transform.position).magnitude;
 						if (gap < mine.radius + other.radius && now.Add ((mine, other)) && !touching.Contains ((mine, other))) {
 							ContactPoint contact = new ContactPoint { thisCollider = mine, otherCollider = other };
