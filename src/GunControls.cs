@@ -56,13 +56,13 @@ public class GunControls : MonoBehaviour
 	void FixedUpdate () 
 	{
 		if (AssignGameState() && gameState.state == GameState.States.GameRunning) {
-			// Stops decrementing at zero-or-below, and firing needs it below zero.
+			// Stops decrementing at zero-or-below, where firing is allowed again.
 			if (nextFire > 0.0f)  {
 				nextFire -= Time.deltaTime;
 			}
 
 			if (projectile) {
-				if (Input.GetAxis ("Fire1") > 0.0f && nextFire < 0.0f)
+				if (Input.GetAxis ("Fire1") > 0.0f && nextFire <= 0.0f)
 				{
 					// When it's time to fire again and the player is pressing fire, then fire.
 					FireProjectile();

@@ -109,7 +109,7 @@ public class GameTests {
 		GunControls gun = Add<GunControls> ();
 		gun.transform.position = new Vector3 (1, 2, 3);
 		gun.transform.rotation = Quaternion.Euler (new Vector3 (0, 90, 0));
-		gun.fireDelay = 0.5f;
+		gun.fireDelay = 0.1f;
 		gun.projectile = Host.Prefab ("Shot");
 		gun.projectile.AddComponent<Rigidbody> ();
 		Host.SetAxis ("Fire1", 1);
@@ -122,9 +122,9 @@ public class GameTests {
 		Assert.Equal (20, shot.GetComponent<Rigidbody> ().velocity.x, 3);
 		Assert.Equal (1.4f, shot.transform.position.x, 3);
 		Assert.Equal (3, shot.transform.position.z, 3);
-		Frames (20);
+		Frames (4);
 		Assert.Equal (1, Count ("Shot"));
-		Frames (10);
+		Frames (1);
 		Assert.Equal (2, Count ("Shot"));
 	}
 
