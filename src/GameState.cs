@@ -35,7 +35,7 @@ public class GameState : MonoBehaviour {
 		Debug.Log ("Started GameState in scene: " + SceneManager.GetActiveScene ().name);
 		score = 0;
 		health = 3;
-		DontDestroyOnLoad (base.transform.gameObject);
+		DontDestroyOnLoad (this.gameObject);
 		// A scene with a "GameOver" canvas ends after its fade instead of advancing.
 		if (GameObject.Find ("GameOver")) {
 			gameOverMenu = GameObject.Find ("GameOver").GetComponent<Canvas> ();
